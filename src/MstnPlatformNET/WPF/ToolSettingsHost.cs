@@ -1,0 +1,100 @@
+using Bentley.Internal.MicroStation;
+using Bentley.MstnPlatformNET.Native.unmanaged;
+
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using System.Windows;
+using Bentley.General;
+using Bentley.UI;
+using WinFI = System.Windows.Forms.Integration;
+using Module = Module1;
+
+namespace Bentley.MstnPlatformNET.WPF
+    {
+    public class ToolSettingsHost : HostedControl, IDisposable
+        {
+        unsafe MSDialog* m_dialogP;
+        WinFI.ElementHost m_elementHost;   // Helper
+        unsafe ToolSettingsCallbacks* m_nwCallbacks;
+        HostedControl.DialogHookProc m_hookProc;
+
+        //---------------------------------------------------------------------------------------
+        //+---------------+---------------+---------------+---------------+---------------+------
+        public ToolSettingsHost ()
+            {
+            }
+
+        //---------------------------------------------------------------------------------------
+        //+---------------+---------------+---------------+---------------+---------------+------
+        public System.Windows.Forms.Integration.ElementHost ElementHost
+            {
+            get { return m_elementHost; }
+            }
+
+        //---------------------------------------------------------------------------------------
+        //+---------------+---------------+---------------+---------------+---------------+------
+        protected override Size MeasureOverride(Size availableSize)
+        {
+            Size desiredSize = base.MeasureOverride(availableSize);
+            double dpiScale = Module.mdlNativeWindow_getDPIHeightFactor();
+
+            desiredSize.Width *= dpiScale;
+            desiredSize.Height *= dpiScale;
+
+            GC.KeepAlive(this);           
+            return desiredSize;
+        }
+        
+        //---------------------------------------------------------------------------------------
+        //+---------------+---------------+---------------+---------------+---------------+------
+        public unsafe void AdjustWidthAndHeight()
+        {
+            if (null == m_elementHost)
+                return;
+
+            Size availableSize = new Size (double.PositiveInfinity, double.PositiveInfinity);
+            this.Measure (availableSize);
+
+            Size desiredSize = this.DesiredSize;
+            Point pt = new Point (0.0, 0.0);
+            Rect rect = new Rect (pt, desiredSize);
+            this.Arrange (rect);
+
+            System.Drawing.Size size = new System.Drawing.Size((int)this.DesiredSize.Width, (int)this.DesiredSize.Height);
+            m_elementHost.Size = size;
+
+            Module.mdlNativeWindow_detachContent ((MSWindow*) m_dialogP);
+            Module.mdlNativeWindow_attachContent ((MSWindow*) m_dialogP, false);
+
+            GC.KeepAlive(this);
+            }
+            
+        //---------------------------------------------------------------------------------------
+        //+---------------+---------------+---------------+---------------+---------------+------
+         void FreeManagedResources()
+            {
+            }
+        //---------------------------------------------------------------------------------------
+        //+---------------+---------------+---------------+---------------+---------------+------
+        void FreeNativeResources ()
+            {
+            }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1)] bool ignored)
+            {
+            if (ignored)
+                FreeManagedResources ();
+            else
+                FreeNativeResources ();
+            }
+        
+        public void Dispose ()                                            
+            {                                                                   
+            Dispose (true);                                                      
+            GC.SuppressFinalize (this);                                               
+            }   
+
+        } // ToolSettingsHost
+    } // end Bentley namespace

@@ -1,0 +1,27 @@
+using System;
+using Bentley.UI;
+using Bentley.UI.Attributes;
+
+using Bentley.ExceptionServices;
+
+
+namespace b
+    {
+    [Serializable()]
+    internal class ModuleLoadException : Exception
+        {
+            public const string Nested = "A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n";
+
+            protected ModuleLoadException (System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base (info, context)
+            {
+            }
+
+            public ModuleLoadException (string message, Exception innerException) : base (message, innerException)
+            {
+            }
+
+            public ModuleLoadException (string message) : base(message)
+            {
+            }
+        }
+    }
