@@ -2,7 +2,6 @@ using System;
 using Bentley.UI;
 using Bentley.UI.Attributes;
 
-using Bentley.ExceptionServices;
 
 
 namespace b

@@ -1,6 +1,5 @@
 using Bentley.UI.Mvvm;
 using Bentley.DgnPlatformNET;
-using Bentley.DgnPlatformNET.Elements;
 using Bentley.DgnPlatform;
 using System;
 using System.Collections.Generic;
@@ -140,6 +139,20 @@ namespace Bentley.MstnPlatformNET.WPF
             else
             {
                 IsLocked = global::Module1.mdlLevel_isElementLocked(ModelRefP, m_levelId);
+
+                GC.KeepAlive(this);
+            }
+        }
+
+        public unsafe void SyncUsageSetting()
+        {
+            if (null == ModelRef)
+            {
+                IsUsed = false;
+            }
+            else
+            {
+                IsUsed = global::Module1.mdlLevel_isUsed(ModelRefP, m_levelId);
 
                 GC.KeepAlive(this);
             }
@@ -291,6 +304,19 @@ namespace Bentley.MstnPlatformNET.WPF
             }
         }
 
+        private unsafe Bentley.DgnPlatform.DgnModelRef* ModelRefP
+        {
+            get
+            {
+                if (null == m_nativeModel)
+                {
+                    m_nativeModel = (Bentley.DgnPlatform.DgnModelRef*)ModelRef.GetNative().ToPointer();
+                }
+
+                return m_nativeModel;
+            }
+        }
+
         public override bool Equals(object obj)
         {
             if (obj == null)
@@ -325,6 +351,11 @@ namespace Bentley.MstnPlatformNET.WPF
         public LevelNameComparer()
         {
         }
+
+        public int Compare(DgnLevel x, DgnLevel y)
+        {
+            return string.Compare(x.DisplayName, y.DisplayName, StringComparison.CurrentCulture);
+        }
     }
 
     public class LevelFilter : ObservableObject
@@ -358,6 +389,49 @@ namespace Bentley.MstnPlatformNET.WPF
 
     public partial class DgnLevelsViewModelHelper
     {
+        public static unsafe List<DgnLevel> GetDgnLevelsCollection(DgnModelRef activeModelRef, bool useFilter, bool includeAttachedModels)
+        {
+            List<DgnLevel> levelsCollection = new List<DgnLevel>();
+            AddDgnLevels(levelsCollection, activeModelRef, useFilter);
+
+            if (includeAttachedModels)
+            {
+                Bentley.DgnPlatform.DgnModelRef* nativeModel = (Bentley.DgnPlatform.DgnModelRef*)activeModelRef.GetNative().ToPointer();
+                int attachmentCount = global::Module1.mdlRefFile_getAttachmentCount(nativeModel);
+
+                for (int iAttachment = 0; iAttachment < attachmentCount; ++iAttachment)
+                {
+                    IntPtr attachment = new IntPtr(global::Module1.mdlRefFile_getAttachment(nativeModel, iAttachment));
+                    AddDgnLevels(levelsCollection, new DgnModelRef(attachment), useFilter);
+                }
+            }
+
+            return levelsCollection;
+        }
+
+        // Adds a DgnLevel for each level of the model; a level whose name is already in the collection only replaces an unused one.
+        private static unsafe void AddDgnLevels(List<DgnLevel> levelsCollection, DgnModelRef modelRef, bool useFilter)
+        {
+            Bentley.DgnPlatform.DgnModelRef* nativeModel = (Bentley.DgnPlatform.DgnModelRef*)modelRef.GetNative().ToPointer();
+            int levelCount = global::Module1.mdlLevelList_getCount(nativeModel);
+
+            for (int iLev = 0; iLev < levelCount; ++iLev)
+            {
+                uint levelId = global::Module1.mdlLevelList_getLevelId(nativeModel, iLev);
+                uint rgb = global::Module1.mdlLevel_getColor(nativeModel, levelId);
+                bool passesFilter = !useFilter || global::Module1.mdlLevelFilter_passesActiveFilter(nativeModel, levelId);
+
+                DgnLevel level = new DgnLevel(global::Module1.mdlLevel_getName(nativeModel, levelId), levelId, passesFilter,
+                                              Color.FromRgb((byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb));
+                level.ModelRef = modelRef;
+
+                if (levelsCollection.Contains(level))
+                    ReplaceDuplicateUnusedDgnLevel(levelsCollection, level);
+                else
+                    levelsCollection.Add(level);
+            }
+        }
+
         public static List<DgnLevel> GetDgnLevelsCollection(DgnModelRef activeModelRef, bool useFilter)
         {
             return GetDgnLevelsCollection(activeModelRef, useFilter, false);

@@ -224,6 +224,43 @@ namespace Bentley.MstnPlatformNET.WPF
                 }
             }
 
+        //+---------------+---------------+---------------+---------------+---------------+------
+        /// <summary>
+        /// Docks this window with the MicroStation Modeless Dialogs: hosts it in a DockableAdapter attached to MicroStation.
+        /// </summary>
+        /// <param name="title">The title of the dialog.</param>
+        //+---------------+---------------+---------------+---------------+---------------+------
+        public void AttachAsDockable (string title)
+            {
+            m_elementHost = new System.Windows.Forms.Integration.ElementHost ();
+            m_elementHost.Child = this;
+            m_elementHost.Dock = WinF.DockStyle.Fill;
+
+            m_dockableAdapter = new DockableAdapter (this);
+            m_dockableAdapter.Text = title;
+            m_dockableAdapter.Controls.Add (m_elementHost);
+            m_dockableAdapter.Activated += new EventHandler (ActivatedEventConverter);
+            m_dockableAdapter.Deactivate += new EventHandler (DeactivateEventConverter);
+            m_dockableAdapter.FormClosing += new WinF.FormClosingEventHandler (ClosingEventConverter);
+            m_dockableAdapter.FormClosed += new WinF.FormClosedEventHandler (ClosedEventConverter);
+            m_dockableAdapter.AttachToMicroStation ();
+            }
+
+        //+---------------+---------------+---------------+---------------+---------------+------
+        /// <summary>
+        /// Shows this window as a stand alone Window via the top level frame of MicroStation, in a Windowing.WindowContent.
+        /// </summary>
+        /// <param name="title">The title of the window.</param>
+        //+---------------+---------------+---------------+---------------+---------------+------
+        public void AttachAsWindowContent (string title)
+            {
+            m_elementHost = new System.Windows.Forms.Integration.ElementHost ();
+            m_elementHost.Child = this;
+
+            m_windowContent = new WindowContent (m_elementHost, title);
+            m_windowContent.ContentCloseQuery += new Windowing.ContentCloseEventHandler (ContentCloseForwarder);
+            }
+
         /// <summary>
         /// Detach the wpf UI Host form mdidirector to destroy the dialog.
         /// </summary>
@@ -324,7 +361,7 @@ namespace Bentley.MstnPlatformNET.WPF
         //+---------------+---------------+---------------+---------------+---------------+------
         public Bentley.MstnPlatformNET.WinForms.Adapter Adapter
             { 
-            get { return m_dockableAdapter; }
+            get { return m_dockableAdapter ?? m_adapter; }
             set { m_adapter = value; }
             }
 
@@ -395,6 +432,36 @@ namespace Bentley.MstnPlatformNET.WPF
                     child.WindowStartupLocation = WindowStartupLocation.Manual;
                     child.SourceInitialized += new EventHandler (CenterChildWindow);
                     }
+                }
+            }
+
+        //+---------------+---------------+---------------+---------------+---------------+------
+        private void CenterChildWindow (object sender, EventArgs args)
+            {
+            Window child = (Window) sender;
+            var adapter = Adapter;
+
+            if (null != adapter)
+                {
+                // The adapter's bounds are in device pixels, the child's position in device independent units.
+                Matrix fromDevice = PresentationSource.FromVisual (child).CompositionTarget.TransformFromDevice;
+                Point center = fromDevice.Transform (new Point (adapter.Left + adapter.Width / 2.0, adapter.Top + adapter.Height / 2.0));
+
+                child.Left = center.X - child.ActualWidth / 2.0;
+                child.Top = center.Y - child.ActualHeight / 2.0;
+                }
+
+            child.SourceInitialized -= new EventHandler (CenterChildWindow);
+            }
+
+        //+---------------+---------------+---------------+---------------+---------------+------
+        private void KeyEventHandler (object sender, KeyEventArgs args)
+            {
+            if (Key.Escape == args.Key)
+                {
+                // Give the keyboard back to MicroStation.
+                Keyboard.ClearFocus ();
+                args.Handled = true;
                 }
             }
 
@@ -560,12 +627,14 @@ namespace Bentley.MstnPlatformNET.WPF
             //+===============+===============+===============+===============+===============+======
             public void OnAutoHideChanging (Windowing.Docking.AutoHideState autoHideState)
                 {                                               
+                m_dockableWindow.OnAutoHideChanging (new EventArgs ());
                 }
 
             //=====================================================================================
             //+===============+===============+===============+===============+===============+======
             public void OnAutoHideChanged (Windowing.Docking.AutoHideState autoHideState)
                 {
+                m_dockableWindow.OnAutoHideChanged (new EventArgs ());
                 }
 
             //=====================================================================================
@@ -691,9 +760,25 @@ namespace Bentley.MstnPlatformNET.WPF
 
         //=====================================================================================
         //+===============+===============+===============+===============+===============+======
+        private void UndoExecuted (object sender, ExecutedRoutedEventArgs args)
+            {
+            global::Module1.mdlUndo_undo ();
+            args.Handled = true;
+            }
+
+        //=====================================================================================
+        //+===============+===============+===============+===============+===============+======
         private void CanRedoExecute (object sender, CanExecuteRoutedEventArgs args)
             {
             args.CanExecute = true;
+            }
+
+        //=====================================================================================
+        //+===============+===============+===============+===============+===============+======
+        private void RedoExecuted (object sender, ExecutedRoutedEventArgs args)
+            {
+            global::Module1.mdlUndo_redo ();
+            args.Handled = true;
             }
         #endregion
         

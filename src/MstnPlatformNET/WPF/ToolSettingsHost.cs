@@ -5,7 +5,6 @@ using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows;
-using Bentley.General;
 using Bentley.UI;
 using WinFI = System.Windows.Forms.Integration;
 using Module = Module1;
@@ -30,6 +29,22 @@ namespace Bentley.MstnPlatformNET.WPF
         public System.Windows.Forms.Integration.ElementHost ElementHost
             {
             get { return m_elementHost; }
+            }
+
+        //---------------------------------------------------------------------------------------
+        /// <summary>
+        /// Hosts this control in MicroStation's tool settings dialog, sized to its content.
+        /// </summary>
+        //+---------------+---------------+---------------+---------------+---------------+------
+        public unsafe void AttachToToolSettings ()
+            {
+            m_elementHost = new WinFI.ElementHost ();
+            m_elementHost.Child = this;
+
+            m_dialogP = Module.mdlDialog_getToolSettings ();
+            Module.mdlNativeWindow_setContent ((MSWindow*) m_dialogP, m_elementHost.Handle);
+
+            AdjustWidthAndHeight ();
             }
 
         //---------------------------------------------------------------------------------------

@@ -21,6 +21,12 @@ namespace Bentley.MstnPlatformNET.WPF
             return m_cmd.CanExecute(param);
         }
 
+        public virtual void Execute(object param)
+        {
+            global::Module1.mdlUndo_pushEntry(m_cmdname);
+            m_cmd.Execute(param);
+        }
+
         public virtual event EventHandler CanExecuteChanged
         {
             add

@@ -11,7 +11,6 @@ using Media = System.Windows.Media;
 using WinFI = System.Windows.Forms.Integration;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using RawPInvokes = Bentley.MstnPlatformNET.Native.unmanaged.NativePInvokes;
 
 namespace Bentley.MstnPlatformNET.WPF
     {
