@@ -83,9 +83,9 @@ namespace Bentley.MstnPlatformNET.WPF
                 }
 
                 // If the modified display state is VariesByView, that means we're on; otherwise we
-                // are going to set the ON or OFF value in native code.
+                // are going to set the ON or OFF value in native code, when there is a model.
 
-                if (LevelDisplayState.VariesByView != value)
+                if (LevelDisplayState.VariesByView != value && null != ModelRef)
                 {
                     // Don't set if the current setting is consistent with the value.
 
@@ -224,7 +224,7 @@ namespace Bentley.MstnPlatformNET.WPF
                 }
 
                 // Don't set if the current setting is consistent with the value.
-                if (global::Module1.mdlLevel_isElementLocked(ModelRefP, m_levelId) != value)
+                if (null != ModelRef && global::Module1.mdlLevel_isElementLocked(ModelRefP, m_levelId) != value)
                 {
                     global::Module1.mdlLevelList_toggleLocked(ModelRefP, m_levelId);
                 }
@@ -334,7 +334,7 @@ namespace Bentley.MstnPlatformNET.WPF
 
         public override int GetHashCode()
         {
-            return m_levelId.GetHashCode(); 
+            return (null == m_DisplayName) ? 0 : m_DisplayName.GetHashCode();
         }
         
         public DgnLevel(string displayName, uint levelId, bool passesFilter, Color levelColor)

@@ -375,7 +375,8 @@ namespace Bentley.MstnPlatformNET.WPF
             {
             get
                 {
-                    return m_dockableAdapter.DockPosition;
+                    var dockableAdapter = m_dockableAdapter;
+                    return (null != dockableAdapter) ? dockableAdapter.DockPosition : GuiDockPosition.NotDocked;
                 }
             }
 
@@ -747,7 +748,7 @@ namespace Bentley.MstnPlatformNET.WPF
         //+===============+===============+===============+===============+===============+======
         private void HelpExecuted (object sender, ExecutedRoutedEventArgs args)
             {
-            HHInterop.HtmlHelp_DisplayTopic (m_dockableAdapter.Handle, this.ChmFile, this.HelpTag);
+            HHInterop.HtmlHelp_DisplayTopic ((null != m_dockableAdapter) ? m_dockableAdapter.Handle : m_elementHost.Handle, this.ChmFile, this.HelpTag);
             args.Handled = true;
             }
 
