@@ -4,7 +4,7 @@ using Bentley.UI.Attributes;
 
 
 
-namespace b
+namespace Bentley
     {
     [Serializable()]
     internal class ModuleLoadException : Exception

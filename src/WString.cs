@@ -11,7 +11,7 @@ namespace Bentley
         [SpecialName]
         public unsafe static void Destroy(WString* value)
         {
-            Module1.so(value);
+            Module1.WString_destroy(value);
         }
     }
 }

@@ -50,7 +50,7 @@ public static unsafe class Module1
     }
 
     // Frees a WString's buffer.
-    public static void so(void* value)
+    public static void WString_destroy(void* value)
     {
         IntPtr* data = (IntPtr*)value;
         Marshal.FreeHGlobal(*data);
