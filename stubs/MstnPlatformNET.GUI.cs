@@ -92,7 +92,7 @@ namespace Bentley.MstnPlatformNET.GUI
 
         protected abstract void _CreateBitmapFromFileName(string fileName);
 
-        protected virtual void FreeResources(bool fromDestructor)
+        protected virtual void FreeResources(bool disposing)
         {
         }
 

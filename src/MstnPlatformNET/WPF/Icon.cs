@@ -43,13 +43,13 @@ namespace Bentley.MstnPlatformNET.WPF
             
         //---------------------------------------------------------------------------------------
         //+---------------+---------------+---------------+---------------+---------------+------
-        protected override void FreeResources (bool fromDestructor)
+        protected override void FreeResources (bool disposing)
             {
             if (!m_disposed)
                 {
                 // free managed resources
 
-                if (fromDestructor)
+                if (disposing)
                     {
                     if (null != m_pBitmap)
                         {
@@ -62,7 +62,7 @@ namespace Bentley.MstnPlatformNET.WPF
                 m_disposed = true;
                 }
 
-            base.FreeResources (fromDestructor);
+            base.FreeResources (disposing);
             }
         
         //---------------------------------------------------------------------------------------

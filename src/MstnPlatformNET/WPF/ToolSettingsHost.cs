@@ -97,9 +97,9 @@ namespace Bentley.MstnPlatformNET.WPF
             }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1)] bool ignored)
+        protected virtual void Dispose ([MarshalAs (UnmanagedType.U1)] bool disposing)
             {
-            if (ignored)
+            if (disposing)
                 FreeManagedResources ();
             else
                 FreeNativeResources ();

@@ -53,12 +53,12 @@ namespace Bentley.MstnPlatformNET.WPF
         /// <summary>
         /// Releases the resources held by this instance and then lets the base class release its own.
         /// </summary>
-        /// <param name="ignored">true when called through <see cref="IDisposable.Dispose"/>; false when called by the finalizer.</param>
+        /// <param name="disposing">true when called through <see cref="IDisposable.Dispose"/>; false when called by the finalizer.</param>
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose ([MarshalAs (UnmanagedType.U1)] bool ignored)
+        protected override void Dispose ([MarshalAs (UnmanagedType.U1)] bool disposing)
             {
             try { FreeNativeResources (); }
-            finally { base.Dispose (ignored); }
+            finally { base.Dispose (disposing); }
             }
         
         void FreeNativeResources ()
