@@ -216,7 +216,7 @@ namespace Bentley.MstnPlatformNET.WPF
         //+---------------+---------------+---------------+---------------+---------------+------
         public DockableWindow ()
             {
-            this.PreviewKeyDown += new KeyEventHandler (KeyEventHandler);
+            this.PreviewKeyDown += new KeyEventHandler (PreviewKeyDownHandler);
             if (Bentley.UI.Vendor.Wpf.App.BentleyApplication.IsDarkThemeApplied)
                 {
                 // Generates black for any pertinent items in WPF.               
@@ -456,7 +456,7 @@ namespace Bentley.MstnPlatformNET.WPF
             }
 
         //+---------------+---------------+---------------+---------------+---------------+------
-        private void KeyEventHandler (object sender, KeyEventArgs args)
+        private void PreviewKeyDownHandler (object sender, KeyEventArgs args)
             {
             if (Key.Escape == args.Key)
                 {
