@@ -97,14 +97,11 @@ namespace Bentley.MstnPlatformNET.WPF
                 
                 if (update)
                 {
-                    System.Nullable<LevelDisplayState> newValue = value;
-                    m_DisplayState = newValue;
+                    m_DisplayState = value;
                     
                     RaisePropertyChanged("DisplayState");
                     RaisePropertyChanged("IsOn");
                 }
-
-                GC.KeepAlive(this);
             }
         }
 
@@ -119,8 +116,6 @@ namespace Bentley.MstnPlatformNET.WPF
                 // Get the display state from the native level layer. Note that the LevelDisplayState used in MVVM library is identical with
                 // that in DgnPlatform. Therefore, you could perform a direct cast operation here.
                 DisplayState = (LevelDisplayState)global::Module1.mdlLevelList_getDisplayStateByDisplayMode(ModelRefP, m_levelId, (global::LevelDisplayDialogMode)4);
-                
-                GC.KeepAlive(this);
             }
         }
 
@@ -139,8 +134,6 @@ namespace Bentley.MstnPlatformNET.WPF
             else
             {
                 IsLocked = global::Module1.mdlLevel_isElementLocked(ModelRefP, m_levelId);
-
-                GC.KeepAlive(this);
             }
         }
 
@@ -153,8 +146,6 @@ namespace Bentley.MstnPlatformNET.WPF
             else
             {
                 IsUsed = global::Module1.mdlLevel_isUsed(ModelRefP, m_levelId);
-
-                GC.KeepAlive(this);
             }
         }
 
@@ -183,7 +174,7 @@ namespace Bentley.MstnPlatformNET.WPF
                 if (DisplayState == LevelDisplayState.VariesByView)
                     return null;
 
-                return (LevelDisplayState.Off != DisplayState) ? true : false;
+                return LevelDisplayState.Off != DisplayState;
             }
             set
             {
@@ -192,7 +183,7 @@ namespace Bentley.MstnPlatformNET.WPF
                     if (DisplayState == LevelDisplayState.VariesByView)
                         DisplayState = LevelDisplayState.On;
                     else
-                        DisplayState = (LevelDisplayState)(((bool)value) ? 1 : 0);
+                        DisplayState = value.Value ? LevelDisplayState.On : LevelDisplayState.Off;
                 }
             }
         }
@@ -235,8 +226,6 @@ namespace Bentley.MstnPlatformNET.WPF
                     
                     RaisePropertyChanged("IsLocked");
                 }
-
-                GC.KeepAlive(this);
             }
         }
 
