@@ -57,7 +57,6 @@ namespace Bentley.MstnPlatformNET.WPF
             desiredSize.Width *= dpiScale;
             desiredSize.Height *= dpiScale;
 
-            GC.KeepAlive(this);           
             return desiredSize;
         }
         
@@ -68,21 +67,13 @@ namespace Bentley.MstnPlatformNET.WPF
             if (null == m_elementHost)
                 return;
 
-            Size availableSize = new Size (double.PositiveInfinity, double.PositiveInfinity);
-            this.Measure (availableSize);
+            this.Measure (new Size (double.PositiveInfinity, double.PositiveInfinity));
+            this.Arrange (new Rect (new Point (0.0, 0.0), this.DesiredSize));
 
-            Size desiredSize = this.DesiredSize;
-            Point pt = new Point (0.0, 0.0);
-            Rect rect = new Rect (pt, desiredSize);
-            this.Arrange (rect);
-
-            System.Drawing.Size size = new System.Drawing.Size((int)this.DesiredSize.Width, (int)this.DesiredSize.Height);
-            m_elementHost.Size = size;
+            m_elementHost.Size = new System.Drawing.Size((int)this.DesiredSize.Width, (int)this.DesiredSize.Height);
 
             Module.mdlNativeWindow_detachContent ((MSWindow*) m_dialogP);
             Module.mdlNativeWindow_attachContent ((MSWindow*) m_dialogP, false);
-
-            GC.KeepAlive(this);
             }
             
         //---------------------------------------------------------------------------------------
