@@ -302,11 +302,9 @@ namespace Bentley.MstnPlatformNET.WPF
         //+---------------+---------------+---------------+---------------+---------------+------        
         public override bool Activate ()
             {
-            var dockableAdapter = m_dockableAdapter;
-            
-            if (null != dockableAdapter)
+            if (null != m_dockableAdapter)
                 {
-                dockableAdapter.Activate ();
+                m_dockableAdapter.Activate ();
                 return true;
                 }
             
@@ -316,37 +314,29 @@ namespace Bentley.MstnPlatformNET.WPF
         //+---------------+---------------+---------------+---------------+---------------+------        
         public override void Close ()
             {
-            var windowContent = m_windowContent;
-
-            if (null != windowContent)
-                windowContent.Close ();
+            if (null != m_windowContent)
+                m_windowContent.Close ();
             else
                 {
-                var dockableAdapter = m_dockableAdapter;
-
-                if (null != dockableAdapter)
-                    dockableAdapter.Close ();
+                if (null != m_dockableAdapter)
+                    m_dockableAdapter.Close ();
                 }
             }
 
         //+---------------+---------------+---------------+---------------+---------------+------        
         public override void Hide ()
             {
-            var dockableAdapter = m_dockableAdapter;
-
-            if (null != dockableAdapter)
-                dockableAdapter.Hide ();
+            if (null != m_dockableAdapter)
+                m_dockableAdapter.Hide ();
             }
 
         //+---------------+---------------+---------------+---------------+---------------+------        
         public override void Show ()
             {
-            var dockableAdapter = m_dockableAdapter;
+            if (null != m_dockableAdapter)
+                m_dockableAdapter.Show ();
 
-            if (null != dockableAdapter)
-                dockableAdapter.Show ();
-
-            if (null != dockableAdapter && m_dockableAdapter.WindowState == WinF.FormWindowState.Minimized)
+            if (null != m_dockableAdapter && m_dockableAdapter.WindowState == WinF.FormWindowState.Minimized)
                 m_dockableAdapter.Restore ();
             }
 
@@ -375,8 +365,7 @@ namespace Bentley.MstnPlatformNET.WPF
             {
             get
                 {
-                    var dockableAdapter = m_dockableAdapter;
-                    return (null != dockableAdapter) ? dockableAdapter.DockPosition : GuiDockPosition.NotDocked;
+                    return (null != m_dockableAdapter) ? m_dockableAdapter.DockPosition : GuiDockPosition.NotDocked;
                 }
             }
 
@@ -481,20 +470,17 @@ namespace Bentley.MstnPlatformNET.WPF
             { 
             get
                 {
-                var adapter = m_dockableAdapter;
                 bool isAutoOpen = false;
                 
-                if (adapter != null)
-                   isAutoOpen = adapter.AutoOpen;
+                if (m_dockableAdapter != null)
+                   isAutoOpen = m_dockableAdapter.AutoOpen;
 
                 return isAutoOpen;            
                 } 
             set
                 {
-                var adapter = m_dockableAdapter;
-
-                if (adapter != null)
-                    adapter.AutoOpen = value;
+                if (m_dockableAdapter != null)
+                    m_dockableAdapter.AutoOpen = value;
                 }
             }
 
@@ -509,10 +495,8 @@ namespace Bentley.MstnPlatformNET.WPF
         protected override string AutoOpenKeyin
             { set
                 {
-                var adapter = m_dockableAdapter;
-
-                if (adapter != null)
-                    adapter.AutoOpenKeyin = value;
+                if (m_dockableAdapter != null)
+                    m_dockableAdapter.AutoOpenKeyin = value;
                 }
             }
 
@@ -567,9 +551,7 @@ namespace Bentley.MstnPlatformNET.WPF
             //+===============+===============+===============+===============+===============+======
             public DockableAdapter (DockableWindow window) : base ()
                 {                
-                    {
-                    m_dockableWindow = window;
-                    }
+                m_dockableWindow = window;
                 }
 
             public GuiDockPosition DockPosition 
@@ -660,9 +642,7 @@ namespace Bentley.MstnPlatformNET.WPF
             //+===============+===============+===============+===============+===============+======
             public virtual void SetFocus ()
                 {
-                    {
-                    Activate ();
-                    }
+                Activate ();
                 }
 
             //=====================================================================================
