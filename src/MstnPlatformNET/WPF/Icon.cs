@@ -71,8 +71,7 @@ namespace Bentley.MstnPlatformNET.WPF
             {
             if (IntPtr.Zero != hBitmap)
                 {
-                Int32Rect rect = Int32Rect.Empty;
-                m_pBitmap = Imaging.CreateBitmapSourceFromHBitmap (hBitmap, IntPtr.Zero, rect, BitmapSizeOptions.FromEmptyOptions ( ));
+                m_pBitmap = Imaging.CreateBitmapSourceFromHBitmap (hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions ( ));
                 }
             else
                 m_pBitmap = null;

@@ -47,10 +47,9 @@ namespace Bentley.MstnPlatformNET.WPF
 
         private void _Execute(object arg)
         {
-            IMstnCommand mstnCommand = this.m_mstnCommand;
-            if (null != mstnCommand)
+            if (null != m_mstnCommand)
             {
-                mstnCommand.Execute(arg as string);
+                m_mstnCommand.Execute(arg as string);
             }
         }
 

@@ -24,14 +24,12 @@ namespace Bentley.MstnPlatformNET.WPF
         //+---------------+---------------+---------------+---------------+---------------+------
         public WPFRasterViewWidget (FrameworkElement element, IViewOverlay overlay, Window window) : base (overlay.GetViewIndex())
             {
-                {
-                m_element = element;
-                m_overlay = overlay;            
-                m_window = window;
-                
-                m_element.MouseEnter += new MouseEventHandler (MouseEnterHandler);
-                m_element.MouseLeave += new MouseEventHandler (MouseLeaveHandler);
-                }
+            m_element = element;
+            m_overlay = overlay;            
+            m_window = window;
+            
+            m_element.MouseEnter += new MouseEventHandler (MouseEnterHandler);
+            m_element.MouseLeave += new MouseEventHandler (MouseLeaveHandler);
             }
             
         //---------------------------------------------------------------------------------------
